@@ -18,7 +18,7 @@ public class ChannelNumberEditor : MonoBehaviour
     public UnityEngine.UI.Extensions.ReorderableList unlistedChannelsList;
     public UnityEngine.UI.Extensions.ReorderableList buttonList;
     private FakeTVTuner tuner;
-    private FakeTVInterface ui;
+    private OverlayInterface ui;
     private Channels channels;
     /// <summary>
     /// Holds every row created in both lists, numbered and unlisted, so select and check actions
@@ -40,7 +40,7 @@ public class ChannelNumberEditor : MonoBehaviour
     void Start()
     {
         tuner = FindObjectOfType<FakeTVTuner>();
-        ui = FindObjectOfType<FakeTVInterface>();
+        ui = FindObjectOfType<OverlayInterface>();
         channels = FindObjectOfType<Channels>();
 
         AddButton("Sync", () =>
@@ -122,7 +122,7 @@ public class ChannelNumberEditor : MonoBehaviour
         {
             foreach (ChannelDisplay channelDisplay in Channels)
             {
-                channelDisplay.channel.Save();
+                channelDisplay.channel?.Save();
             }
         });
 
@@ -209,8 +209,13 @@ public class ChannelNumberEditor : MonoBehaviour
 
     public void OnDisable()
     {
-        // Writes the list order back into the channels each time the editor is hidden.
+        // Writes the list order back into the channels each time the editor is hidden, then rescans
+        // unless an action already switched the page itself.
         PushToChannels();
+        if (scanOnDisable)
+        {
+            channels.ScanForChannels();
+        }
     }
 
     /// <summary>

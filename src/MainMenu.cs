@@ -13,11 +13,11 @@ public class MainMenu : MonoBehaviour
     public Button CheatsButton;
     public Button buttonPrefab;
     public ReorderableList buttonList;
-    FakeTVInterface ui;
+    OverlayInterface ui;
 
     void Start()
     {
-        ui = FindObjectOfType<FakeTVInterface>();
+        ui = FindObjectOfType<OverlayInterface>();
         // The order of these calls sets the order of the buttons in the list. Channels opens the
         // NUMBERS page and Edit opens PLAYLIST.
         ControlsButton = AddButton("Controls", "MainMenuStripe1", () => Menus.SwitchPage(MenuPages.CONTROLS));

@@ -1,0 +1,6 @@
+public enum AudioChannels
+{
+    Left,
+    Right,
+    Both
+}

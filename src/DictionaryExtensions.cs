@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+public static class DictionaryExtensions
+{
+    /// <summary>
+    /// Adds the key, or replaces its value when it is already there.
+    /// </summary>
+    public static void Import<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue value)
+    {
+        dictionary[key] = value;
+    }
+}

@@ -1,0 +1,6 @@
+public enum FitMode
+{
+    LETTERBOX,
+    CROP,
+    STRETCH
+}

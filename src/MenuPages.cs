@@ -1,0 +1,12 @@
+public enum MenuPages
+{
+    NONE,
+    SAME,
+    MAIN,
+    CONTROLS,
+    PLAYLIST,
+    NUMBERS,
+    PREFERENCES,
+    CHEATS,
+    GUIDE
+}

@@ -1,0 +1,6 @@
+public enum PoolStatus
+{
+    Ready,
+    Play,
+    Recycle
+}
