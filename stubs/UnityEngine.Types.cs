@@ -222,7 +222,7 @@ namespace UnityEngine
                 var fields = new List<MemberInfo>();
                 for (var t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
                     fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)))));
+                        .Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))));
                 return fields;
             }
         }
