@@ -53,7 +53,11 @@ public static class Program
         }
         else if (command == "click")
         {
-            Engine.Frame(() => Object.FindObjectsOfType<Button>().First(b => Text(b.gameObject).StartsWith(rest) || b.name.StartsWith(rest)).Click());
+            Engine.Frame(() =>
+            {
+                Button[] buttons = Object.FindObjectsOfType<Button>();
+                (buttons.FirstOrDefault(b => Text(b.gameObject).StartsWith(rest)) ?? buttons.First(b => b.name.StartsWith(rest))).Click();
+            });
         }
         else if (command == "drag")
         {

@@ -30,7 +30,7 @@ public class ChannelDisplay : MonoBehaviour
         {
             line += channel.Name + (checkedChannel == channel ? labels : "");
         }
-        text.text = line + (selected ? " <" : "");
+        text.text = line.TrimEnd() + (selected ? " <" : "");
     }
 
     public void CheckAll()

@@ -137,7 +137,10 @@ public class JobTests : SceneTest
         WriteWav("Videos/a.wav", 1000);
         File.WriteAllText("Videos/b.mp4", "");
         Tuner.currentChannelNumber = 1;
-        Run("", "importVideos", Path.GetFullPath("Videos/a.wav") + "|" + Path.GetFullPath("Videos/b.mp4"));
+        Run("", "importVideos", "", "importDirectory", "", "exportChannel", "", "saveAs", "");
+        Assert.Empty(Tuner.currentChannel.playlist);
+        Assert.Equal(new[] { "Show.tv" }, Directory.GetFiles("Channels").Select(Path.GetFileName));
+        Run("importVideos", Path.GetFullPath("Videos/a.wav") + "|" + Path.GetFullPath("Videos/b.mp4"));
         Channel show = Tuner.currentChannel;
         Assert.Equal(new[] { "Videos/a.wav", "Videos/b.mp4" }, show.playlist.Select(e => e.FilePath));
         Run("importDirectory", Path.GetFullPath("Videos"), "getData", "save");
