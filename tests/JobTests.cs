@@ -251,12 +251,11 @@ public class JobTests : SceneTest
         Run("click Save");
         Assert.DoesNotContain("Exception", Errors.ToString());
 
+        Tuner.currentChannelNumber = 5;
         Run("drag Spare Numbered 5", "menu");
         Channel spare = Channel.Load("Channels/Spare.tv");
         Assert.Equal(5, spare.Number);
         Assert.False(spare.Unlisted);
-        Tuner.currentChannelNumber = 5;
-        Scene.Channels.ScanForChannels();
         Assert.Equal("Spare", Tuner.currentChannel.Name);
     }
 
