@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A row of the channel numbers editor: the row's number (its position in the numbered list), the
-/// channel's name, a mark when selected, and the labels the last check found.
+/// channel's name and the labels the last check found, or nothing for a blank row; a mark when
+/// selected.
 /// </summary>
 public class ChannelDisplay : MonoBehaviour
 {
@@ -25,12 +26,13 @@ public class ChannelDisplay : MonoBehaviour
 
     void Update()
     {
-        string line = transform.parent == editor.numberedChannelsList.Content ? transform.GetSiblingIndex().ToString("00") + " " : "";
+        string line = "";
         if (channel != null)
         {
+            line = transform.parent == editor.numberedChannelsList.Content ? transform.GetSiblingIndex().ToString("00") + " " : "";
             line += channel.Name + (checkedChannel == channel ? labels : "");
         }
-        text.text = line.TrimEnd() + (selected ? " <" : "");
+        text.text = line + (selected ? " <" : "");
     }
 
     public void CheckAll()

@@ -33,7 +33,6 @@ public static class Serializer
     {
         ContractResolver = new FieldResolver(),
         ObjectCreationHandling = ObjectCreationHandling.Replace,
-        ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         Formatting = Formatting.Indented
     };
 

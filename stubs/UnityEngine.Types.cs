@@ -231,7 +231,6 @@ namespace UnityEngine
         {
             ContractResolver = new FieldResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
 
         public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);

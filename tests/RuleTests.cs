@@ -158,25 +158,25 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void Numbers_editor_sync_resizes_and_a_click_selects_one_row()
+    public void Numbers_editor_click_selects_one_row_and_sync_resizes()
     {
         SaveChannel("A", 4, false, 1000);
         SaveChannel("U1", 0, true);
         SaveChannel("U2", 0, true);
         Run("", "menu", "menu", "click Channels", "click Sync");
         Assert.Equal((15, 2), (Find<Transform>("Numbered").childCount, Find<Transform>("Unlisted").childCount));
+        Assert.Contains("ChannelRow: 04 A <", Run("click 04 A"));
+        Assert.Contains("ChannelRow: U1 <", Run("click U1"));
+        Assert.Equal("U1", Scene.NumbersEditor.selected.channel.Name);
+        Assert.Equal(1, Scene.NumbersEditor.Channels.Count(row => row.selected));
+        Run("click U1");
+        Assert.Null(Scene.NumbersEditor.selected);
         File.Delete("Channels/A.tv");
         File.Delete("Channels/U1.tv");
         Run("click Sync");
         Assert.Equal((10, 1), (Find<Transform>("Numbered").childCount, Find<Transform>("Unlisted").childCount));
         Assert.Equal(11, Scene.NumbersEditor.Channels.Count);
 
-        Assert.Contains("ChannelRow: 03 <", Run("click 03"));
-        Assert.Contains("ChannelRow: U2 <", Run("click U2"));
-        Assert.Equal("U2", Scene.NumbersEditor.selected.channel.Name);
-        Assert.Equal(1, Scene.NumbersEditor.Channels.Count(row => row.selected));
-        Run("click U2");
-        Assert.Null(Scene.NumbersEditor.selected);
     }
 
     [Fact]
@@ -187,7 +187,7 @@ public class RuleTests : SceneTest
         Directory.CreateDirectory("Outside");
         new Channel { Name = "Far", FilePath = "Outside/Far.tv" }.Save();
         new Channel { Name = "Near", FilePath = "Outside/Near.tv" }.Save();
-        Run("", "menu", "menu", "click Channels", "click Sync", "click 01", "click Play");
+        Run("", "menu", "menu", "click Channels", "click Sync", "click 01 News", "click Play");
         Assert.Equal((MenuPages.SAME, "News"), (Menus.CurrentPage, Tuner.currentChannel.Name));
         Run("editNumbers", "click Sync", "click Spare", "click Edit");
         Assert.Equal((MenuPages.PLAYLIST, "Spare"), (Menus.CurrentPage, Tuner.currentChannel.Name));
