@@ -77,7 +77,6 @@ namespace UnityEngine
             {
                 case Object o: return map.TryGetValue(o, out var mapped) ? mapped : o;
                 case UnityEvent e: return Activator.CreateInstance(e.GetType());
-                case Material m: return new Material { mainTexture = m.mainTexture };
                 case Array a:
                     var array = (Array)a.Clone();
                     for (int i = 0; i < a.Length; i++) array.SetValue(Remap(a.GetValue(i), map), i);
