@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Rewired;
@@ -49,7 +50,7 @@ public static class Program
         string rest = string.Join(" ", words.Skip(1));
         if (command == "wait")
         {
-            for (int i = 0; i < Math.Round(float.Parse(rest) * 60); i++) Engine.Frame();
+            for (int i = 0; i < Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) * 60); i++) Engine.Frame();
         }
         else if (command == "click")
         {
@@ -81,8 +82,8 @@ public static class Program
                 if (axis.Length == 1) ReInput.players.GetPlayer(0).Press(word);
                 else
                 {
-                    ReInput.players.GetPlayer(0).SetAxis(axis[0], float.Parse(axis[1]));
-                    if (axis[0] == "wheel") ReInput.players.GetPlayer(0).SetAxis("volume", float.Parse(axis[1]));
+                    ReInput.players.GetPlayer(0).SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                    if (axis[0] == "wheel") ReInput.players.GetPlayer(0).SetAxis("volume", float.Parse(axis[1], CultureInfo.InvariantCulture));
                 }
             }
             Engine.Frame();
