@@ -228,7 +228,7 @@ public class OverlayInterface : MonoBehaviour
 
         if (RW.Input.GetButtonDown("freeAspect"))
         {
-            SetAspectRatio(NextAspectRatio());
+            SetAspectRatio(new AspectRatio());
         }
 
         if (RW.Input.GetButtonDown("fit"))

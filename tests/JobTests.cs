@@ -42,13 +42,17 @@ public class JobTests : SceneTest
         theme.SolidTheme();
         theme.SaveThemeAs("Dark");
         Assert.True(File.Exists("Settings/Themes/Dark.thm"));
+        Assert.Equal("Dark", PPrefs.GetString("CurrentThemeName"));
         theme.LoadDefault();
+        Assert.Equal("Default", PPrefs.GetString("CurrentThemeName"));
         Assert.Equal(new Color(0.8f, 0.2f, 0.2f), controls.image.color);
         Run("send Theme LoadTheme", Path.GetFullPath("Settings/Themes/Dark.thm"));
         Assert.Equal("Dark", theme.CurrentThemeName);
         Assert.Equal(Theme.GetColor("MainMenuStripe4"), controls.image.color);
         Run("send Theme LoadTheme", "");
         Assert.Equal("Dark", theme.CurrentThemeName);
+        Assert.Equal("Dark", Restart().Theme.CurrentThemeName);
+        theme = Scene.Theme;
 
         theme.AddColor();
         theme.Alphabetize();
@@ -189,7 +193,6 @@ public class JobTests : SceneTest
         Assert.Equal(FitMode.LETTERBOX, Tuner.currentChannel.FitMode);
         Assert.Contains("ChannelName: 16 : 9", Run("aspect"));
         Assert.Equal(new Vector3(16, 9, 1), screen.localScale);
-        Run("freeAspect", "freeAspect", "freeAspect");
         Assert.Contains("ChannelName: Free Aspect", Run("freeAspect"));
         Assert.Equal(new Vector3(12, 9, 1), screen.localScale);
 
@@ -314,6 +317,9 @@ public class JobTests : SceneTest
         Run("screenshotFolder", "Shots", "screenshot");
         Assert.Equal(Path.GetFullPath("Shots"), PPrefs.GetString("ScreenshotFolder"));
         Assert.Single(Directory.GetFiles("Shots"));
+        Restart();
+        Run("", "screenshot");
+        Assert.Equal(2, Directory.GetFiles("Shots").Length);
     }
 
     [Fact]
