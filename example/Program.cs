@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Rewired;
 using SFB;
 using TMPro;
 using UnityEngine;
@@ -34,7 +33,7 @@ public static class Program
         while ((line = input.ReadLine()) != null)
         {
             Step(line.Trim());
-            ReInput.players.GetPlayer(0).Clear();
+            RW.Input.Clear();
             Print(scene, output);
         }
     }
@@ -79,11 +78,12 @@ public static class Program
             foreach (string word in words)
             {
                 string[] axis = word.Split('=');
-                if (axis.Length == 1) ReInput.players.GetPlayer(0).Press(word);
+                if (axis.Length == 1) RW.Input.Press(word);
                 else
                 {
-                    ReInput.players.GetPlayer(0).SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
-                    if (axis[0] == "wheel") ReInput.players.GetPlayer(0).SetAxis("volume", float.Parse(axis[1], CultureInfo.InvariantCulture));
+                    float value = float.Parse(axis[1], CultureInfo.InvariantCulture);
+                    RW.Input.SetAxis(axis[0], value);
+                    if (axis[0] == "wheel") RW.Input.SetAxis("volume", value);
                 }
             }
             Engine.Frame();
