@@ -85,8 +85,8 @@ public class Speaker : MonoBehaviour
                 samples[i + 1] = 0;
             }
         }
-        // Subscribers get the buffer after clearing, so with clearAfter the copied range is zeros.
-        OnAudioFrame(samples, channels);
+        // Subscribers get the frame as played, so clearing the samples leaves it intact.
+        OnAudioFrame(data, channels);
     }
 
     public void PushAudioSamples(float[] data)

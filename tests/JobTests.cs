@@ -377,7 +377,7 @@ public class JobTests : SceneTest
         Run("");
         Speaker.OnAudioFrame -= onFrame;
         Assert.Equal(new[] { 0f, 0.5f }, speaker.audioSource.lastBuffer.Take(2));
-        Assert.All(frame, sample => Assert.Equal(0, sample));
+        Assert.Equal(new[] { 0f, 0.5f }, frame.Take(2));
     }
 
     [Fact]
