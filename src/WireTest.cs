@@ -48,7 +48,7 @@ public class WireTest : MonoBehaviour
             Channels.Clear();
             foreach (var path in paths)
             {
-                var json = new StreamReader(path).ReadToEnd();
+                var json = File.ReadAllText(path);
                 // Each file holds one Channel as JSON.
                 var obj = (Channel)JsonUtility.FromJson(json, typeof(Channel));
                 Channels.Add(obj);

@@ -300,7 +300,7 @@ public class JobTests : SceneTest
         Scene.Tags.RenameTag("B", "D");
         Assert.Equal(new[] { "C", "D" }, Tags.AllTags);
         Assert.Equal(new[] { "D" }, Channel.Load("Channels/News.tv").Tags);
-        Assert.Equal("B", PPrefs.GetString("currentTag"));
+        Assert.Equal("D", PPrefs.GetString("currentTag"));
     }
 
     [Fact]
