@@ -39,7 +39,6 @@ public class FPSMetric : BaseMetric
         {
             sum += Samples[i];
         }
-        float avg = sum / Samples.Count;
-        return avg;
+        return sum / Samples.Count;
     }
 }

@@ -205,8 +205,7 @@ public class OverlayInterface : MonoBehaviour
             {
                 nextTrack = 0;
             }
-            string setTo = tuner.SetSubtitleTrack(nextTrack);
-            ShowMessage(setTo);
+            ShowMessage(tuner.SetSubtitleTrack(nextTrack));
         }
 
         if (RW.Input.GetButtonDown("audioTrack"))
@@ -216,14 +215,12 @@ public class OverlayInterface : MonoBehaviour
             {
                 nextTrack = 1;
             }
-            string setTo = tuner.SetAudioTrack(nextTrack);
-            ShowMessage(setTo);
+            ShowMessage(tuner.SetAudioTrack(nextTrack));
         }
         
         if (RW.Input.GetButtonDown("aspect"))
         {
-            AspectRatio aspect = NextAspectRatio();
-            SetAspectRatio(aspect);
+            SetAspectRatio(NextAspectRatio());
         }
 
         if (RW.Input.GetButtonDown("freeAspect"))
@@ -233,8 +230,7 @@ public class OverlayInterface : MonoBehaviour
 
         if (RW.Input.GetButtonDown("fit"))
         {
-            FitMode mode = FitModes.Next(tuner.currentChannel.FitMode);
-            SetFitMode(mode);
+            SetFitMode(FitModes.Next(tuner.currentChannel.FitMode));
         }
 
         if (RW.Input.GetButtonDown("letterbox"))

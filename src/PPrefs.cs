@@ -84,8 +84,7 @@ public class PPrefs : MonoBehaviour
 
         if (current.UseUnityStorage)
         {
-            int value = PlayerPrefs.GetInt(key, defaultValue ? 1 : 0);
-            return value == 1 ? true : false;
+            return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1;
         }
         
         // Get calls store the default when the key is missing, without counting it as an unsaved
